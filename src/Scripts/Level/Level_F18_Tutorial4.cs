@@ -1,0 +1,119 @@
+using UnityEngine;
+
+public class Level_F18_Tutorial4 : Level 
+{
+	public override int AircraftModel
+	{
+		get
+		{
+			return 0;
+		}
+	}
+
+	public override void  SetStep ( int  StepIndex )
+	{
+		CurrentStepIndex=StepIndex;
+		switch ( CurrentStepIndex )
+		{			
+			case 1:
+				SetRadarTarget(GameObject.Find("so_ARP1").GetComponentInChildren<TargetTag>());				
+				ShowMessage("This is the instructor.\nI'm here to help you land at the airbase.",8.0f,0.5f);				
+				break;
+			case 2:				
+				ShowMessage("Look at the radar and fly to the runway.",10.0f,0.5f);
+				if ( Master.CameraView != 1 )
+				{
+					Gui.GetComponentInChildren<GUIIndicator>().transform.position=new Vector3(0.18f,0.63f,180.0f);
+				}
+				else
+				{
+					Gui.GetComponentInChildren<GUIIndicator>().transform.position=new Vector3(0.7f,0.63f,180.0f);
+				}
+				Gui.GetComponentInChildren<GUIIndicator>().enabled=true;
+				Gui.GetComponentInChildren<GUIIndicator>().SetIcon(0);
+				break;
+			case 3:
+				ShowMessage("Reduce throttle to lower your speed.",10.0f,0.5f);
+				Gui.GetComponentInChildren<GUIIndicator>().SetXPeriaIcon(1);
+				Gui.GetComponentInChildren<GUIIndicator>().transform.position=new Vector3(0.06f,0.4f,180.0f);
+				Gui.GetComponentInChildren<GUIIndicator>().enabled=true;				
+				break;
+			case 4:
+				ShowMessage("Lower your landing gear.",10.0f,0.5f);
+				Gui.GetComponentInChildren<GUIIndicator>().SetXPeriaIcon(2);
+				Gui.GetComponentInChildren<GUIIndicator>().transform.position=new Vector3(0.7f,0.9f,90.0f);												
+				Gui.GetComponentInChildren<GUIIndicator>().enabled=true;				
+				break;
+			case 5:				
+				ShowMessage("Slow down and control your altitude with airbrake.",10.0f,0.5f);
+				Gui.GetComponentInChildren<GUIIndicator>().SetXPeriaIcon(3);
+				Gui.GetComponentInChildren<GUIIndicator>().transform.position=new Vector3(0.9f,0.5f,180.0f);
+				Gui.GetComponentInChildren<GUIIndicator>().enabled=true;											
+				break;
+			case 6:				
+				ShowMessage("Lower the flaps.",8.0f,0.5f);
+				Gui.GetComponentInChildren<GUIIndicator>().SetXPeriaIcon(2);
+				Gui.GetComponentInChildren<GUIIndicator>().transform.position=new Vector3(0.9f,0.5f,90.0f);
+				Gui.GetComponentInChildren<GUIIndicator>().enabled=true;				
+				break;
+			case 7:
+				ShowMessage("Optimal landing speed is about 180 knots.",10.0f,0.5f);
+				Gui.GetComponentInChildren<GUIIndicator>().enabled=false;
+				break;
+			case 8:				
+				ShowMessage("Cut throttle and hold airbrake after landing.",10.0f,0.5f);				
+				break;			
+		}
+	}	
+	
+	public override void  NextStep (  )
+	{
+		if ( CurrentStepIndex < 8 )
+		{
+			SetStep(CurrentStepIndex+1);
+		}		
+	}
+			
+	
+	protected override void  FixedUpdate (  )
+	{	
+		if ( Master.GameState == eGameState.PLAYING )		
+		{	
+			LevelTime+=Time.deltaTime;
+			//Aereo in esplosione... esci
+			if ( ActiveAircraft.Stato == eAereoState.ESPLOSO || ActiveAircraft.Stato == eAereoState.COLLISIONETERRA )	
+			{			
+				if ( endtimeLeft <= 0 )
+				{
+					GameOver();
+				}
+				else
+				{
+					endtimeLeft -= Time.deltaTime;
+				}
+				return;
+			}
+			switch ( CurrentStepIndex )
+			{
+				case 0:
+				case 1:
+				case 2:
+				case 3:
+				case 4:
+				case 5:
+				case 6:
+				case 7:
+				case 8:					
+					if ( !Gui.GetComponentInChildren<GUIMessage>().enabled )					
+					{
+						NextStep();
+					}
+					break;				
+			}			
+			if ( ActiveAircraft.Stato == eAereoState.ATTERRATOBASE || ActiveAircraft.Stato == eAereoState.ATTERRATOHANGAR)
+			{
+				Win();
+			}
+		}
+	}
+}
