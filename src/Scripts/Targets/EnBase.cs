@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// An enemy aircraft.
+public class EnBase : MonoBehaviour
+{
+}
