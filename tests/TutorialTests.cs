@@ -126,4 +126,44 @@ wait 20");
         string output = Game.Play(level, "wait 3");
         Assert.Contains("menu gameover", output);
     }
+
+    [Fact]
+    public void Tutorial3TeachesPitchBankAndTheRectangles()
+    {
+        Level level = Game.Load("Level_F18_Tutorial3");
+        Game.Until(() => level.CurrentStepIndex == 3, 30.0f);
+        Game.Play(level, "axis Vertical -1\nwait 0.7\naxis Vertical 0");
+        Game.Until(() => level.CurrentStepIndex == 5, 60.0f);
+        Assert.True(level.ActiveAircraft.Altitude / 0.3048f < 1000.0f);
+        Game.Play(level, "axis Vertical 1\nwait 1\naxis Vertical 0");
+        Game.Until(() => level.CurrentStepIndex == 8, 60.0f);
+        Assert.True(level.ActiveAircraft.Altitude / 0.3048f > 2000.0f);
+        Game.Play(level, "axis Horizontal 1\nwait 0.75\naxis Horizontal 0");
+        Game.Until(() => level.CurrentStepIndex == 10, 60.0f);
+        Game.Play(level, "axis Horizontal -1\nwait 0.75\naxis Horizontal 0");
+        Game.Until(() => level.CurrentStepIndex == 14, 90.0f);
+        Assert.Equal("RECT", level.RadarTarget.Name);
+        Game.Play(level, "axis Horizontal 1\nwait 0.75\naxis Horizontal 0\nwait 3\naxis Horizontal -1\nwait 1.5\naxis Horizontal 0\nwait 3\naxis Horizontal 1\nwait 0.75\naxis Horizontal 0");
+        Game.Until(() => level.CurrentStepIndex == 15, 15.0f);
+        Game.Play(level, "axis Vertical 1\nwait 0.4\naxis Vertical 0\naxis Horizontal -1\nwait 0.75\naxis Horizontal 0\nwait 3\naxis Horizontal 1\nwait 1.5\naxis Horizontal 0\nwait 3\naxis Horizontal -1\nwait 0.75\naxis Horizontal 0");
+        Game.Until(() => level.CurrentStepIndex == 16, 15.0f);
+        Game.Until(() => Master.GameState == eGameState.WIN, 15.0f);
+    }
+
+    [Fact]
+    public void ARectangleIsHitOnceWhenFlownThroughAndNotWhenFlownBeside()
+    {
+        Level level = Game.Load("Level_F18_Tutorial4");
+        Game.Play(level, "wait 1");
+        Transform rect = ((GameObject)Object.Instantiate(Resources.Load("Scene/FlyingRect"))).transform;
+        int hits = 0;
+        rect.GetComponent<FlyingRect>().RectHit += (sender, e) => hits++;
+        Transform aircraft = level.ActiveAircraftGo.transform;
+        rect.position = aircraft.position + aircraft.forward * 300.0f;
+        Game.Play(level, "wait 5");
+        Assert.Equal(1, hits);
+        rect.position = aircraft.position + aircraft.forward * 300.0f + aircraft.right * 400.0f;
+        Game.Play(level, "wait 5");
+        Assert.Equal(1, hits);
+    }
 }
