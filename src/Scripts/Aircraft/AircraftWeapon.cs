@@ -8,7 +8,7 @@ public class AircraftWeapon : MonoBehaviour
     public int MaxAmmo;
     public float Range;
     public float Damage;
-    public float Aim = 5.0f;
+    public float Aim = 10.0f;
 
     public void Fire()
     {
