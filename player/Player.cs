@@ -280,7 +280,7 @@ public static class Player
         });
         Resources.RegisterFolder("Audio", name => new AudioClip { name = name });
         Resources.RegisterFolder("Materials", name => new Material { name = name });
-        Resources.RegisterFolder("WeatherSets", name => new Prefab(() => new GameObject("WeatherSet " + name)));
+        Resources.RegisterFolder("WeatherSets", name => new Prefab(() => Shown(new GameObject("weather set " + name))));
     }
 
     static void Prefab(string path, Func<GameObject> build)

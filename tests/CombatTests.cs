@@ -3,13 +3,6 @@ using Xunit;
 
 public class CombatTests
 {
-    static void PointAt(Level level, GameObject target)
-    {
-        Vector3 line = target.transform.position - level.ActiveAircraftGo.transform.position;
-        float pitch = Mathf.Atan2(-line.y, new Vector3(line.x, 0.0f, line.z).magnitude) * Mathf.Rad2Deg;
-        level.ActiveAircraftGo.transform.eulerAngles = new Vector3(pitch, Mathf.Atan2(line.x, line.z) * Mathf.Rad2Deg, 0.0f);
-    }
-
     [Fact]
     public void Tutorial6TeachesCombatModeWeaponsAndDestroysTheShips()
     {
@@ -35,7 +28,7 @@ public class CombatTests
         Game.Until(() => level.CurrentStepIndex == 13, 30.0f);
         foreach (string ship in new[] { "so_SHP1", "so_SHP2" })
         {
-            PointAt(level, GameObject.Find(ship));
+            Game.PointAt(level, GameObject.Find(ship));
             Game.Play(level, "press GUIFire\nwait 0.1");
             Assert.True(GameObject.Find(ship).GetComponent<DestroyableTarget>().Destroyed);
         }
@@ -54,7 +47,7 @@ public class CombatTests
         level.ActiveAircraftGo.transform.position = ship.transform.position + new Vector3(0.0f, 300.0f, -4000.0f);
         AircraftWeapon[] weapons = level.ActiveAircraftGo.GetComponentsInChildren<AircraftWeapon>();
 
-        PointAt(level, ship);
+        Game.PointAt(level, ship);
         weapons[0].Fire();
         Assert.Equal(499, weapons[0].Ammo);
         Assert.Equal(100.0f, target.Health);
@@ -64,7 +57,7 @@ public class CombatTests
         Assert.Equal(3, weapons[2].Ammo);
         Assert.Equal(100.0f, target.Health);
 
-        PointAt(level, ship);
+        Game.PointAt(level, ship);
         weapons[2].Ammo = 0;
         weapons[2].Fire();
         Assert.Equal(0, weapons[2].Ammo);

@@ -55,4 +55,11 @@ static class Game
             at = found + text.Length;
         }
     }
+
+    public static void PointAt(Level level, GameObject target)
+    {
+        Vector3 line = target.transform.position - level.ActiveAircraftGo.transform.position;
+        float pitch = Mathf.Atan2(-line.y, new Vector3(line.x, 0.0f, line.z).magnitude) * Mathf.Rad2Deg;
+        level.ActiveAircraftGo.transform.eulerAngles = new Vector3(pitch, Mathf.Atan2(line.x, line.z) * Mathf.Rad2Deg, 0.0f);
+    }
 }
