@@ -107,18 +107,19 @@ public class ScenarioTests
 
     [Theory]
     [InlineData("CAR", false, "NIGHT")]
+    [InlineData("ARP", false, "NIGHT")]
     [InlineData("FLT", true, "DAY")]
     public void FreeFlightPlacesTheObjectsWithoutEnemiesAndFliesFree(string start, bool lite, string weather)
     {
         File.WriteAllText(PlayerPrefs.Path, "SettingsTime\tnight");
         Master.LiteVersion = lite;
-        Level level = Game.Load("Level_FreeFlight", Json(start, "1", "CAR", Ship + "," + Enemy));
+        Level level = Game.Load("Level_FreeFlight", Json(start, "1", "CAR", Ship + "," + Enemy + "," + Airbase));
         string output = Game.Play(level, "wait 1");
         Assert.Contains("weather set " + weather, output);
         Assert.NotNull(GameObject.Find("so_SHP1"));
         Assert.Null(GameObject.Find("so_ENM1"));
         Assert.Equal("Free Flight", level.Steps.Last().MessageBriefing);
-        Game.Play(level, "axis Throttle 1\nwait 2\naxis Vertical 1\nwait 10\naxis Vertical 0\nwait 60");
+        Game.Play(level, "axis Throttle 1\nwait 20\naxis Vertical 1\nwait 5\naxis Vertical 0\nwait 60");
         Assert.Equal(level.Steps.Count - 1, level.CurrentStepIndex);
         Assert.Equal(eGameState.PLAYING, Master.GameState);
     }

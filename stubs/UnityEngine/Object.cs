@@ -204,7 +204,7 @@ namespace UnityEngine
             {
                 foreach (MonoBehaviour behaviour in Live())
                 {
-                    if (behaviour.started && behaviour.enabled && !behaviour.destroyed)
+                    if (behaviour.started && behaviour.enabled && !behaviour.destroyed && !behaviour.gameObject.destroyed)
                     {
                         Send(behaviour, message);
                     }
