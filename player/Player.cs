@@ -155,6 +155,10 @@ public static class Player
             for (; shown < made.Count; shown++)
             {
                 string texts = string.Join(", ", made[shown].GetComponentsInChildren<GUIText>().Select(t => t.name + " " + t.text));
+                if (made[shown].name == "menu winNextLevel" && !string.IsNullOrEmpty(level.NextLevel))
+                {
+                    texts = "next " + level.NextLevel;
+                }
                 Say(made[shown].name + (texts.Length > 0 ? ": " + texts : string.Empty));
             }
             for (; posts < WWW.Sent.Count; posts++)

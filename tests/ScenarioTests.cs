@@ -45,7 +45,11 @@ public class ScenarioTests
         Assert.True(GameObject.Find("GUIScore").GetComponent<GUIText>().enabled);
 
         Game.PointAt(level, GameObject.Find("so_SHP1"));
+        // The combat buttons act only in combat mode.
         Game.Play(level, "press GUIWeaponAGM65\nwait 0.1\npress GUIFire\nwait 1.2");
+        Assert.Equal("MachineGun", level.ActiveAircraftWeapon.name);
+        Assert.Equal(0.0f, level.LevelScore);
+        Game.Play(level, "press Swipe\nwait 0.1\npress GUIWeaponAGM65\nwait 0.1\npress GUIFire\nwait 1.2");
         Assert.Equal("1,000", GameObject.Find("GUIScore").GetComponent<GUIText>().text);
         Assert.IsType<LevelStep_FlyTo>(level.Steps[level.CurrentStepIndex]);
 
@@ -105,6 +109,17 @@ public class ScenarioTests
         Assert.Equal(saved && published ? 1000 : 0, PlayerPrefs.GetInt("BestScore" + "S1", 0));
     }
 
+    [Fact]
+    public void AnEqualScoreInLessTimeIsTheNewBest()
+    {
+        string json = Json("FLT", "0", "CAR", Ship, @",""DeviceID"":""other"",""Published"":true");
+        LandOnTheCarrier(Game.Load("Level_Scenario", json));
+        int best = PlayerPrefs.GetInt("BestTime" + "S1", 0);
+        PlayerPrefs.SetInt("BestTime" + "S1", best + 10);
+        LandOnTheCarrier(Game.Load("Level_Scenario", json));
+        Assert.Equal(best, PlayerPrefs.GetInt("BestTime" + "S1", 0));
+    }
+
     [Theory]
     [InlineData("CAR", false, "NIGHT")]
     [InlineData("ARP", false, "NIGHT")]
@@ -119,7 +134,8 @@ public class ScenarioTests
         Assert.NotNull(GameObject.Find("so_SHP1"));
         Assert.Null(GameObject.Find("so_ENM1"));
         Assert.Equal("Free Flight", level.Steps.Last().MessageBriefing);
-        Game.Play(level, "axis Throttle 1\nwait 20\naxis Vertical 1\nwait 5\naxis Vertical 0\nwait 60");
+        Game.Play(level, "axis Throttle 1\nwait 20\naxis Vertical 1\nwait 5\naxis Vertical 0\nwait 60\npress Swipe\npress GUIFire\nwait 1");
+        Assert.False(level.CombactMode);
         Assert.Equal(level.Steps.Count - 1, level.CurrentStepIndex);
         Assert.Equal(eGameState.PLAYING, Master.GameState);
     }
@@ -136,6 +152,6 @@ public class ScenarioTests
         Level level = Game.Load("Level_Mission", Json("FLT", "1", "CAR", Ship).Replace(@"""S1""", @"""" + id + @""""));
         Assert.Equal(next, level.NextLevel);
         GameObject.Find("so_SHP1").GetComponent<DestroyableTarget>().Hit(100.0f);
-        Game.InOrder(LandOnTheCarrier(level), "menu " + menu + "\n", "menu GUIWin");
+        Game.InOrder(LandOnTheCarrier(level), "menu " + menu + (next != null ? ": next " + next : "") + "\n", "menu GUIWin");
     }
 }

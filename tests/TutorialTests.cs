@@ -128,6 +128,37 @@ wait 20");
     }
 
     [Fact]
+    public void FlyingIntoTheDeckFromBelowItsHeightCrashes()
+    {
+        Level level = Game.Load("Level_F18_Tutorial5");
+        Game.Approach(level, level.ActiveCarrier.transform.position, 400.0f, 9.0f, 160.0f * 0.514444f);
+        level.ActiveAircraftGo.transform.eulerAngles = Vector3.zero;
+        Game.Play(level, "wait 5");
+        Assert.Equal(eAereoState.COLLISIONETERRA, level.ActiveAircraft.Stato);
+    }
+
+    [Fact]
+    public void TheAircraftSinksBelowTheStallSpeedAndWithTheAirbrake()
+    {
+        Level level = Game.Load("Level_F18_Tutorial4");
+        Game.Play(level, "wait 0.02");
+        level.Gui.GetComponentInChildren<GUIBrakeSlider>().ControlsDisabled = false;
+        Aereo aircraft = level.ActiveAircraft;
+        float Drop(float knots, string brake)
+        {
+            aircraft.Velocita = knots * 0.514444f;
+            float altitude = aircraft.Altitude;
+            Game.Play(level, "axis Brake " + brake + "\nwait 1");
+            return altitude - aircraft.Altitude;
+        }
+        Assert.Equal(0.0f, Drop(300.0f, "0"), 0.01f);
+        Assert.InRange(Drop(300.0f, "1"), 5.0f, 20.0f);
+        float stall = Drop(140.0f, "0");
+        Assert.InRange(stall, 1.0f, 10.0f);
+        Assert.True(Drop(0.0f, "0") > 4.0f * stall);
+    }
+
+    [Fact]
     public void Tutorial3TeachesPitchBankAndTheRectangles()
     {
         Level level = Game.Load("Level_F18_Tutorial3");

@@ -27,7 +27,10 @@ public class Aereo : MonoBehaviour
     public eGearState LandingGearState;
 
     public float MaxSpeed = 300.0f;
-    public float TakeoffSpeed = 70.0f;
+    public float TakeoffSpeed = 80.0f;
+    public float StallSpeed = 77.0f;
+    public float FallSpeed = 50.0f;
+    public float AirbrakeSinkSpeed = 10.0f;
     public float LandingSpeed = 105.0f;
     public float CatapultSpeed = 80.0f;
     public float PitchRate = 15.0f;
@@ -57,10 +60,10 @@ public class Aereo : MonoBehaviour
         float pitch = ControlsDisabled ? 0.0f : Input.GetAxis("Vertical");
         float roll = ControlsDisabled ? 0.0f : Input.GetAxis("Horizontal");
 
+        // Speed follows the throttle slowly; the airbrake, the gear and the flaps slow it down.
+        float drag = (1.0f + (LandingGearState == eGearState.UP ? 0.0f : 0.5f) + 0.5f * flaps) * (Velocita / MaxSpeed) * (Velocita / MaxSpeed);
         if (Stato == eAereoState.VOLO)
         {
-            // Speed follows the throttle slowly; the airbrake, the gear and the flaps slow it down.
-            float drag = (1.0f + (LandingGearState == eGearState.UP ? 0.0f : 0.5f) + 0.5f * flaps) * (Velocita / MaxSpeed) * (Velocita / MaxSpeed);
             Velocita = Mathf.Max(0.0f, Velocita + (4.0f * (potenza - drag) - 8.0f * airBrake) * Time.deltaTime);
 
             // Vertical pulls the nose up, Horizontal banks right; banking turns.
@@ -70,13 +73,16 @@ public class Aereo : MonoBehaviour
             angles.z = bank;
             angles.y -= Mathf.Tan(bank * Mathf.Deg2Rad) * 9.81f / Mathf.Max(Velocita, 1.0f) * Mathf.Rad2Deg * Time.deltaTime;
             transform.eulerAngles = angles;
-            transform.position += transform.forward * Velocita * Time.deltaTime;
-            TouchDown();
+            // Below the stall speed the wings lose lift and it sinks, falling at 0 kn; the airbrake sinks it too.
+            float sink = FallSpeed * Mathf.Max(0.0f, 1.0f - Velocita / StallSpeed) + AirbrakeSinkSpeed * airBrake;
+            float height = transform.position.y;
+            transform.position += transform.forward * Velocita * Time.deltaTime + new Vector3(0.0f, -sink * Time.deltaTime, 0.0f);
+            TouchDown(height);
             return;
         }
 
         // On the ground: it rolls, brakes with the airbrake and takes off with speed and pitch up.
-        Velocita = Mathf.Max(0.0f, Velocita + (6.0f * potenza - 2.0f - 8.0f * airBrake) * Time.deltaTime);
+        Velocita = Mathf.Max(0.0f, Velocita + (6.0f * (potenza - drag) - 2.0f - 8.0f * airBrake) * Time.deltaTime);
         if (Stato == eAereoState.APPONTATO)
         {
             if (potenza >= 1.0f)
@@ -100,8 +106,8 @@ public class Aereo : MonoBehaviour
     }
 
     // Touching down on a base (a scene object with a TakeoffTag child) or on the carrier's deck
-    // with the gear down and slow enough lands; any other touch-down is a crash.
-    void TouchDown()
+    // from above, with the gear down and slow enough lands; any other touch-down is a crash.
+    void TouchDown(float height)
     {
         float surface = 0.0f;
         GameObject landingBase = null;
@@ -125,7 +131,7 @@ public class Aereo : MonoBehaviour
         }
         transform.position = new Vector3(transform.position.x, surface, transform.position.z);
         transform.eulerAngles = new Vector3(0.0f, transform.eulerAngles.y, 0.0f);
-        if (landingBase != null && LandingGearState == eGearState.DOWN && Velocita <= LandingSpeed)
+        if (landingBase != null && height >= surface && LandingGearState == eGearState.DOWN && Velocita <= LandingSpeed)
         {
             Stato = landingBase == Level.ActiveLevel.ActiveCarrier ? eAereoState.APPONTATO : eAereoState.ATTERRATOBASE;
         }

@@ -1,14 +1,14 @@
 using UnityEngine;
 
 // A combat button, by its name: GUIWeapon<weapon> selects that weapon, GUIFire fires the active
-// one, GUIFlares drops a flare.
+// one, GUIFlares drops a flare. They sit on the combat panel and act only in combat mode.
 public class GUIControlButton : MonoBehaviour
 {
     public bool ControlsDisabled;
 
     void Update()
     {
-        if (ControlsDisabled || !Input.GetButtonDown(name))
+        if (ControlsDisabled || !Level.ActiveLevel.CombactMode || !Input.GetButtonDown(name))
         {
             return;
         }

@@ -213,7 +213,7 @@ public class Level_Scenario : Level
         base.Awake();
 
         BestScore = PlayerPrefs.GetInt("BestScore" + Master.CurrentScenario.ID + Social.localUser.id, 0);
-        BestSavedTime = PlayerPrefs.GetInt("BestTime" + Master.CurrentScenario.ID + Social.localUser.id, 0) / 1000;
+        BestSavedTime = PlayerPrefs.GetInt("BestTime" + Master.CurrentScenario.ID + Social.localUser.id, 0) / 1000.0f;
     }
 
     public override void Win()
