@@ -133,7 +133,10 @@ public static class Player
             string text = level.Gui.GetComponentInChildren<GUIMessage>().GetComponent<GUIText>().text;
             if (text != message)
             {
-                Say("message: " + text.Replace("\n", " / "));
+                if (text.Length > 0)
+                {
+                    Say("message: " + text.Replace("\n", " / "));
+                }
                 message = text;
             }
             if (level.CurrentStepIndex != step)

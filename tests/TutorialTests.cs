@@ -66,11 +66,12 @@ wait 20");
         level.ShowMessage("first", 2.0f, 1.0f);
         Game.Play(level, "wait 0.9");
         Assert.True(message.enabled);
-        Assert.Equal("Fly to Carrier CAR", text.text);
+        Assert.Equal("", text.text);
         Game.Play(level, "wait 0.2");
         Assert.Equal("first", text.text);
         Game.Play(level, "wait 2");
         Assert.False(message.enabled);
+        Assert.Equal("", text.text);
 
         level.ShowMessage("kept", 0.0f, 0.0f);
         Assert.Equal("kept", text.text);

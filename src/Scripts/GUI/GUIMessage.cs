@@ -32,6 +32,7 @@ public class GUIMessage : MonoBehaviour
         shownTime += Time.deltaTime;
         if (duration > 0.0f && shownTime >= delay + duration)
         {
+            GetComponent<GUIText>().text = "";
             enabled = false;
         }
     }

@@ -6,8 +6,8 @@ public class Level_Replay : Level
     public List<ReplayFrame> Frames = new List<ReplayFrame>();
     int replayIndex;
 
-    // Records the moving objects once they have moved.
-    protected virtual void Update()
+    // Records the moving objects every fixed step, as the replay plays them back.
+    protected virtual void Record()
     {
         if (Master.GameState == eGameState.PLAYING)
         {
@@ -19,6 +19,7 @@ public class Level_Replay : Level
 
     protected override void FixedUpdate()
     {
+        Record();
         base.FixedUpdate();
         if (Master.GameState == eGameState.REPLAY && !ReplayEnded)
         {
