@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class Level_F18_AirbaseFreeflight : Level_Replay
 {
-    public Level_F18_AirbaseFreeflight()
-    {
-    }
-
     protected override void Awake()
     {
         GameObject takeOffNodeGameObject = FindGO(GameObject.Find("so_ARP1"), "TakeoffTag");

@@ -3,10 +3,6 @@ using UnityEngine;
 
 public class Level_F18_AirbaseLanding : Level_Replay
 {
-    public Level_F18_AirbaseLanding()
-    {
-    }
-
     protected override void Awake()
     {
         if (GameObject.Find("so_ARP2") != null && UnityEngine.Random.value > 0.5f)

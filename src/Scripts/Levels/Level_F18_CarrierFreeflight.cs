@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class Level_F18_CarrierFreeflight : Level_Replay
 {
-    public Level_F18_CarrierFreeflight()
-    {
-    }
-
     protected override void Awake()
     {
         LevelStep_TakeOffCarrier step = new LevelStep_TakeOffCarrier();

@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class Level_F18_CarrierLanding : Level_Replay
 {
-    public Level_F18_CarrierLanding()
-    {
-    }
-
     protected override void Awake()
     {
         LevelStep_FlyTo step = new LevelStep_FlyTo();

@@ -4,10 +4,6 @@ using UnityEngine;
 
 public class Level_Scenario : Level
 {
-    public Level_Scenario()
-    {
-    }
-
     protected override void Awake()
     {
         foreach (ScenarioObject ScenarioObject in Master.CurrentScenario.ScenarioObjects)
