@@ -6,43 +6,41 @@ public class Level_Scenario : Level
 {
     protected override void Awake()
     {
-        foreach (ScenarioObject ScenarioObject in Master.CurrentScenario.ScenarioObjects)
+        foreach (ScenarioObject scenarioObject in Master.CurrentScenario.ScenarioObjects)
         {
-            GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load(string.Format("Elements/{0}", ScenarioObject.ResourceName)), ScenarioObject.Position, Quaternion.identity) as GameObject;
-            gameObject.name = string.Format("so_{0}", ScenarioObject.ID);
-            ScenarioObject.ScenarioGameObject = gameObject;
+            GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load(string.Format("Elements/{0}", scenarioObject.ResourceName)), scenarioObject.Position, Quaternion.identity) as GameObject;
+            gameObject.name = string.Format("so_{0}", scenarioObject.ID);
+            scenarioObject.ScenarioGameObject = gameObject;
             if (gameObject.GetComponentInChildren<TargetTag>() != null)
             {
-                gameObject.GetComponentInChildren<TargetTag>().Name = ScenarioObject.ID;
-                gameObject.GetComponentInChildren<TargetTag>().IsMainTarget = ScenarioObject.IsMainTarget;
+                gameObject.GetComponentInChildren<TargetTag>().Name = scenarioObject.ID;
+                gameObject.GetComponentInChildren<TargetTag>().IsMainTarget = scenarioObject.IsMainTarget;
 
-                if (ScenarioObject.IsMainTarget)
+                if (scenarioObject.IsMainTarget)
                 {
                     gameObject.GetComponentInChildren<TargetTag>().IsWaypoint = true;
                 }
                 else
                 {
-                    gameObject.GetComponentInChildren<TargetTag>().IsWaypoint = ScenarioObject.IsWaypoint;
+                    gameObject.GetComponentInChildren<TargetTag>().IsWaypoint = scenarioObject.IsWaypoint;
                 }
             }
         }
 
         if (Master.CurrentScenario.StartFrom == "ARP")
         {
-            bool takeoffFound = false;
             ScenarioObject takeoffScenarioObject = null;
 
-            foreach (ScenarioObject ScenarioObject in Master.CurrentScenario.ScenarioObjects)
+            foreach (ScenarioObject scenarioObject in Master.CurrentScenario.ScenarioObjects)
             {
-                if (ScenarioObject.Takeoff)
+                if (scenarioObject.Takeoff)
                 {
-                    takeoffScenarioObject = ScenarioObject;
-                    takeoffFound = true;
+                    takeoffScenarioObject = scenarioObject;
                     break;
                 }
             }
 
-            if (takeoffFound)
+            if (takeoffScenarioObject != null)
             {
                 GameObject takeOffNodeGameObject = FindGO(GameObject.Find(string.Format("so_{0}", takeoffScenarioObject.ID)), "TakeoffTag");
 
@@ -88,16 +86,16 @@ public class Level_Scenario : Level
 
         if (Master.CurrentScenario.MissionType == "1")
         {
-            foreach (ScenarioObject ScenarioObject in Master.CurrentScenario.ScenarioObjects)
+            foreach (ScenarioObject scenarioObject in Master.CurrentScenario.ScenarioObjects)
             {
-                if (ScenarioObject.IsMainTarget)
+                if (scenarioObject.IsMainTarget)
                 {
                     LevelStep_DestroyTarget step = new LevelStep_DestroyTarget();
-                    step.TargetName = ScenarioObject.ID;
-                    step.TargetGO = ScenarioObject.ScenarioGameObject;
+                    step.TargetName = scenarioObject.ID;
+                    step.TargetGO = scenarioObject.ScenarioGameObject;
                     step.MessageDelay = 1.0f;
-                    step.MessageBriefing = "Destroy " + ScenarioObject.ID;
-                    step.Message = "Destroy target " + ScenarioObject.ID;
+                    step.MessageBriefing = "Destroy " + scenarioObject.ID;
+                    step.Message = "Destroy target " + scenarioObject.ID;
                     step.AudioClipName = "destroy";
                     Steps.Add(step);
                 }
@@ -106,38 +104,38 @@ public class Level_Scenario : Level
 
         if (Master.CurrentScenario.MissionType == "2")
         {
-            foreach (ScenarioObject ScenarioObject in Master.CurrentScenario.ScenarioObjects)
+            foreach (ScenarioObject scenarioObject in Master.CurrentScenario.ScenarioObjects)
             {
-                if (ScenarioObject.IsMainTarget)
+                if (scenarioObject.IsMainTarget)
                 {
                     LevelStep_DestroyTarget step = new LevelStep_DestroyTarget();
-                    step.TargetName = ScenarioObject.ID;
-                    step.TargetGO = ScenarioObject.ScenarioGameObject;
+                    step.TargetName = scenarioObject.ID;
+                    step.TargetGO = scenarioObject.ScenarioGameObject;
                     step.MessageDelay = 1.0f;
-                    step.MessageBriefing = "Destroy " + ScenarioObject.ID;
-                    step.Message = "Destroy target " + ScenarioObject.ID;
+                    step.MessageBriefing = "Destroy " + scenarioObject.ID;
+                    step.Message = "Destroy target " + scenarioObject.ID;
                     step.AudioClipName = "destroy";
                     Steps.Add(step);
                 }
 
-                if (ScenarioObject.ID.Substring(0, 3) == "RES")
+                if (scenarioObject.ID.Substring(0, 3) == "RES")
                 {
                     LevelStep_FlyTo step = new LevelStep_FlyTo();
-                    step.TargetGO = ScenarioObject.ScenarioGameObject;
-                    step.TargetName = ScenarioObject.ID;
+                    step.TargetGO = scenarioObject.ScenarioGameObject;
+                    step.TargetName = scenarioObject.ID;
                     step.AltLimit = 0.0f;
                     step.Distance = 3000.0f;
                     step.MessageBriefing = string.Empty;
-                    step.Message = "Fly to Airbase " + ScenarioObject.ID;
+                    step.Message = "Fly to Airbase " + scenarioObject.ID;
                     step.AudioClipName = "flyairbase";
                     Steps.Add(step);
 
                     LevelStep_Rescue step2 = new LevelStep_Rescue();
-                    step2.TargetName = ScenarioObject.ID;
-                    step2.TargetGO = ScenarioObject.ScenarioGameObject;
+                    step2.TargetName = scenarioObject.ID;
+                    step2.TargetGO = scenarioObject.ScenarioGameObject;
                     step2.MessageDelay = 1.0f;
-                    step2.MessageBriefing = "Rescue soldiers from " + ScenarioObject.ID;
-                    step2.Message = "Rescue soldiers from " + ScenarioObject.ID;
+                    step2.MessageBriefing = "Rescue soldiers from " + scenarioObject.ID;
+                    step2.Message = "Rescue soldiers from " + scenarioObject.ID;
                     step2.AudioClipName = "rescue";
                     Steps.Add(step2);
                 }
@@ -146,20 +144,18 @@ public class Level_Scenario : Level
 
         if (Master.CurrentScenario.MissionEnd == "ARP")
         {
-            bool landingFound = false;
             ScenarioObject landingScenarioObject = null;
 
-            foreach (ScenarioObject ScenarioObject in Master.CurrentScenario.ScenarioObjects)
+            foreach (ScenarioObject scenarioObject in Master.CurrentScenario.ScenarioObjects)
             {
-                if (ScenarioObject.Landing)
+                if (scenarioObject.Landing)
                 {
-                    landingScenarioObject = ScenarioObject;
-                    landingFound = true;
+                    landingScenarioObject = scenarioObject;
                     break;
                 }
             }
 
-            if (landingFound)
+            if (landingScenarioObject != null)
             {
                 LevelStep_FlyTo step = new LevelStep_FlyTo();
                 step.TargetGO = landingScenarioObject.ScenarioGameObject;
